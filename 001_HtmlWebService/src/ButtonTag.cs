@@ -1,0 +1,70 @@
+using System;
+using System.Text.RegularExpressions;
+using System.Collections;
+
+
+namespace HtmlWebService
+{
+	/// <summary>
+	/// Summary description for ButtonTag.
+	/// </summary>
+	public class ButtonTag : Tag
+	{
+		private string parsestring = @"<\s*button\s*[\w|\s|=]*>";
+  
+		public ButtonTag()
+		{
+		}
+		
+		override public ArrayList GetValueTags(string page)
+		{
+			ArrayList valuelist = new ArrayList();
+
+			// Each opening button tag must carry value="word"; any other button aborts the whole
+			// parse with an exception.
+			for (Match match = Regex.Match(page,parsestring,RegexOptions.IgnoreCase); match.Success; match = match.NextMatch())
+			{
+				string matchstring = match.Value.ToString();
+
+				string parseattrvalue = 	@"(value)\s*(=)\s*" +
+					"\""+
+					@"(?<1>\w+)"+
+					"\"";
+				string parseattrname = 	@"(value)\s*(=)\s*" +
+					"\""+
+					@"(?<1>\w+)"+
+					"\"";
+				string parsevalue = 	@"(value)\s*(=)\s*" +
+					"\""+
+					@"(?<1>\w+)"+
+					"\"";
+				
+
+				// All three patterns are identical, so name, value and description all come from
+				// the same value attribute.
+				Match match_value =   Regex.Match(matchstring,parseattrvalue,RegexOptions.IgnoreCase);
+				Match match_attrname =   Regex.Match(matchstring,parseattrname,RegexOptions.IgnoreCase);
+				Match match_attrvalue =   Regex.Match(matchstring,parsevalue,RegexOptions.IgnoreCase);
+
+
+				if (match_attrname.Success && match_attrname.Success && match_attrvalue.Success)
+				{
+					// Captures[0] is the whole matched text, such as value="go", not only the
+					// quoted word.
+					ValueNameTag newvaluenametag = new ValueNameTag(match_attrname.Captures[0].ToString(),TagTypes.BUTTON);
+					newvaluenametag.addValue(match_value.Captures[0].ToString(),match_attrvalue.Captures[0].ToString());
+	
+					valuelist.Add(newvaluenametag);
+				}
+				else
+				{
+					throw new SystemException("Incorrect button tags",null);
+				}
+
+			}
+
+			return valuelist;
+		}
+		
+	}
+}

@@ -1,0 +1,93 @@
+using System;
+using System.Text.RegularExpressions;
+using System.Collections;
+
+namespace HtmlWebService
+{
+	/// <summary>
+	/// Summary description for SelectTag.
+	/// </summary>
+	public class SelectTag : Tag
+	{
+
+		//need to treat select tags as a whole otherwise we lose information
+
+		private string parsestring = @"<\s*select\s*[^>]*>(\s*<option[^>]*>[^<>]*(</option\s*>)?\s*)+</select\s*>";
+
+		public SelectTag()
+		{
+		}
+
+		override public ArrayList GetValueTags(string page)
+		{
+			ArrayList valuelist = new ArrayList();
+
+			for (Match match = Regex.Match(page,parsestring,RegexOptions.IgnoreCase); match.Success; match = match.NextMatch())
+			{
+
+				string current = match.Value.ToString();
+				
+				string parsename  = @"name\s*=\s*" +
+					"\""+
+					@"?(\w+)"+
+					"\""+
+					@"?";
+
+				Match match2 =   Regex.Match(current,parsename,RegexOptions.IgnoreCase);
+
+				if (match2.Success)
+				{
+					ValueNameTag newvaluenametag = new ValueNameTag(match2.Groups[1].ToString(),TagTypes.SELECT);
+					// Any "multiple" anywhere in the block, even inside an option text, makes it
+					// multi-select.
+					if (Regex.IsMatch(current,"multiple",RegexOptions.IgnoreCase))
+					{
+						newvaluenametag.SetMultiple();
+					}
+					//parse the options
+					ParseOptionTags(newvaluenametag,current);
+
+
+					valuelist.Add(newvaluenametag);
+				}
+				else
+				{
+					// A select without a name aborts the parse.
+					throw new SystemException("Incorrect Select tags name not found",null);
+				}
+			}
+			return valuelist;
+
+		}
+
+		/* The option tag has a 2 way pair
+		 * <option value = foo>bar
+		 */ 
+		private void ParseOptionTags(ValueNameTag tg,string current)
+		{
+			string parseoption =  @"<\s*option[^>]*>([^<>]*)";
+			string parsevalue = @"value\s*=\s*" +
+				"\""+
+				@"?(\w+)"+
+				"\""+
+				@"?";
+				
+			for (Match match1 = Regex.Match(current,parseoption,RegexOptions.IgnoreCase); match1.Success; match1 = match1.NextMatch())
+			{
+				Match match2 =   Regex.Match(match1.ToString(),parsevalue,RegexOptions.IgnoreCase);
+
+				if (match2.Success)
+				{
+					// The option value becomes the key and its display text the description; with
+					// no value the text itself is the key.
+					tg.addValue(match2.Groups[1].ToString(),match1.Groups[1].ToString());
+				}
+				else
+				{
+					tg.addValue(match1.Groups[1].ToString());
+				}
+			}
+		}
+
+	}
+}
