@@ -10,7 +10,7 @@ namespace HtmlWebService
 	/// </summary>
 	public class ButtonTag : Tag
 	{
-		private string parsestring = @"<\s*button\s*[\w|\s|=]*>";
+		private string parsestring = @"<\s*button\s*[\w|\s|=""]*>";
   
 		public ButtonTag()
 		{
@@ -20,8 +20,8 @@ namespace HtmlWebService
 		{
 			ArrayList valuelist = new ArrayList();
 
-			// Each opening button tag must carry value="word"; any other button aborts the whole
-			// parse with an exception.
+			// Each opening button tag must carry name="word" and value="word"; any other button
+			// aborts the whole parse with an exception.
 			for (Match match = Regex.Match(page,parsestring,RegexOptions.IgnoreCase); match.Success; match = match.NextMatch())
 			{
 				string matchstring = match.Value.ToString();
@@ -30,7 +30,7 @@ namespace HtmlWebService
 					"\""+
 					@"(?<1>\w+)"+
 					"\"";
-				string parseattrname = 	@"(value)\s*(=)\s*" +
+				string parseattrname = 	@"(name)\s*(=)\s*" +
 					"\""+
 					@"(?<1>\w+)"+
 					"\"";
@@ -40,8 +40,7 @@ namespace HtmlWebService
 					"\"";
 				
 
-				// All three patterns are identical, so name, value and description all come from
-				// the same value attribute.
+				// The value and its description both come from the value attribute.
 				Match match_value =   Regex.Match(matchstring,parseattrvalue,RegexOptions.IgnoreCase);
 				Match match_attrname =   Regex.Match(matchstring,parseattrname,RegexOptions.IgnoreCase);
 				Match match_attrvalue =   Regex.Match(matchstring,parsevalue,RegexOptions.IgnoreCase);
@@ -49,10 +48,8 @@ namespace HtmlWebService
 
 				if (match_attrname.Success && match_attrname.Success && match_attrvalue.Success)
 				{
-					// Captures[0] is the whole matched text, such as value="go", not only the
-					// quoted word.
-					ValueNameTag newvaluenametag = new ValueNameTag(match_attrname.Captures[0].ToString(),TagTypes.BUTTON);
-					newvaluenametag.addValue(match_value.Captures[0].ToString(),match_attrvalue.Captures[0].ToString());
+					ValueNameTag newvaluenametag = new ValueNameTag(match_attrname.Groups[1].ToString(),TagTypes.BUTTON);
+					newvaluenametag.addValue(match_value.Groups[1].ToString(),match_attrvalue.Groups[1].ToString());
 	
 					valuelist.Add(newvaluenametag);
 				}

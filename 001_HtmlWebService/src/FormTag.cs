@@ -19,7 +19,9 @@ namespace HtmlWebService
 			SELECT,
 			TEXTAREA,
 			TEXT,//also has passwd
-			HIDDEN
+			HIDDEN,
+			FILE,
+			RESET
 	}
 	
 	public class FormTag
@@ -95,7 +97,9 @@ namespace HtmlWebService
 			Encoding encode = System.Text.Encoding.GetEncoding("utf-8");
 			StreamReader readstr = new StreamReader(str, encode);			
 			
-			return(readstr.ReadToEnd());
+			string reply = readstr.ReadToEnd();
+			resp.Close();
+			return(reply);
 		}
 
 		public DataSet postURLDataset(HTMLDataSetFactory fact)

@@ -70,6 +70,7 @@ namespace HtmlWebService
 			StreamReader readstr = new StreamReader(str, encode);			
 			
 			page = readstr.ReadToEnd();
+			resp.Close();
 			
 			// String.Replace returns a new string, and the result is dropped, so newlines stay in
 			// the page.

@@ -107,10 +107,6 @@ namespace HtmlWebService
 
 					else if (Regex.IsMatch(match_type.ToString(),@"checkbox",RegexOptions.IgnoreCase))
 					{
-						// This first tag is replaced right below, so the multiselect flag set on
-						// it is lost.
-						newvaluenametag = new ValueNameTag(match_name.Groups[1].ToString(),TagTypes.BUTTON);
-						newvaluenametag.SetMultiselect();
 						if (hashvaluelist.ContainsKey(match_name.Groups[1].ToString()))
 						{
 							newvaluenametag = (ValueNameTag)(hashvaluelist[match_name.Groups[1].ToString()]);
@@ -121,6 +117,7 @@ namespace HtmlWebService
 							valuelist.Add(newvaluenametag);
 							hashvaluelist.Add(match_name.Groups[1].ToString(),newvaluenametag);
 						}
+						newvaluenametag.SetMultiselect();
 
 						if (match_value.Success)
 						{

@@ -13,7 +13,7 @@ namespace HtmlWebService
 
 		//a block is matched here 
 
-		private string parsestring = @"<\s*textarea[\s|\w\|=]*>";
+		private string parsestring = @"<\s*textarea[\s|\w\|=""]*>";
 
 		public TextAreaTag()
 		{

@@ -416,7 +416,7 @@ namespace web_extractor
 				// the first closing tag.
 				pattern="<\\s*script[^>]*>([\\w\\W]*?)</script\\s*>";
 				tagname2="file";
-				pattern2="<script\\s*[^>]*src=(^[</script]*)[^>]*>";
+				pattern2="<script\\s*[^>]*src=\"?([^\"\\s>]*)[^>]*>";
 				webpage.addHTMLTag(tagname,pattern);
 				// "script" and "file" are the keys that getHTMLTags reads back below.
 				webpage.addHTMLTag(tagname2,pattern2);

@@ -1,0 +1,122 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Threading.Tasks;
+using HtmlWebService;
+using Xunit;
+
+namespace WebExtractor.Tests
+{
+	public class LibraryTests : IDisposable
+	{
+		public const string FormsPage =
+			"<html><head><script>var x=1;</script>\n<script src=\"lib.js\"></script></head><body>\n" +
+			"<form action=\"search.cgi\" method=\"get\">\n" +
+			"<input type=\"text\" name=\"q\">\n" +
+			"<select name=\"color\"><option value=\"red\">Red</option><option value=\"blue\">Blue</option></select>\n" +
+			"<input type=\"checkbox\" name=\"opt\" value=\"a\"><input type=\"checkbox\" name=\"opt\" value=\"b\" checked>\n" +
+			"<textarea name=\"notes\"></textarea>\n" +
+			"<button name=\"go\" value=\"find\">Find</button>\n" +
+			"</form>\n" +
+			"<form action=\"/post.cgi\" method=\"post\"><input type=\"hidden\" name=\"id\" value=\"7\"><input name=\"who\"></form>\n" +
+			"</body></html>";
+
+		private TestSite site = new TestSite();
+
+		private FormTag LoadForm(string html, int index)
+		{
+			HTMLSet set = new HTMLSet();
+			set.getUrlData(site.Page("page.html", html));
+			return (FormTag)set.getFormList()[index];
+		}
+
+		public void Dispose()
+		{
+			site.Dispose();
+		}
+
+		[Fact]
+		public void RepliesAreClosedSoManyRequestsToOneSiteGoThrough()
+		{
+			FormTag form = LoadForm(FormsPage, 1);
+			string[] replies = new string[3];
+			Task posts = Task.Run(() =>
+			{
+				for (int i = 0; i < replies.Length; i++)
+				{
+					replies[i] = form.postURL();
+				}
+			});
+			Assert.True(posts.Wait(30000), "a request to the site hung");
+			Assert.All(replies, reply => Assert.Contains("POST post.cgi", reply));
+		}
+
+		[Fact]
+		public void ReplyTablesBecomeDataTablesAndAPageWithoutTableGivesNull()
+		{
+			FormTag form = LoadForm(FormsPage, 1);
+			form.SetValue("who", "ann");
+			DataSet reply = form.postURLDataset(new TableDataSetFactory());
+			Assert.Equal(1, reply.Tables.Count);
+			Assert.Contains("who=ann", (string)reply.Tables[0].Rows[0][0]);
+			Assert.Null(new TableDataSetFactory().makedata("<html><body>no table</body></html>"));
+		}
+
+		[Fact]
+		public void RowsOfDifferentWidthShareTheWidestColumns()
+		{
+			DataTable table = new TableDataSetFactory().makedata(
+				"<table><tr><td>a</td></tr><tr><td>b</td><td>c</td></tr></table><table></table>").Tables[0];
+			Assert.Equal(2, table.Columns.Count);
+			Assert.Equal(DBNull.Value, table.Rows[0][1]);
+			Assert.Equal("c", table.Rows[1][1]);
+		}
+
+		[Fact]
+		public void TextareaAndButtonAreParsed()
+		{
+			FormTag form = LoadForm(FormsPage, 0);
+			Assert.Equal("TEXTAREA", form.getTagType("notes"));
+			Assert.Equal("BUTTON", form.getTagType("go"));
+			Assert.Equal(new ArrayList { "find" }, form.getTagValues("go"));
+		}
+
+		[Fact]
+		public void ButtonWithoutQuotedNameAndValueThrows()
+		{
+			Exception e = Assert.ThrowsAny<Exception>(() => LoadForm("<form><button value=\"find\">Find</button></form>", 0));
+			Assert.Equal("Incorrect button tags", e.Message);
+		}
+
+		[Fact]
+		public void CheckboxGroupIsOneMultiSelectWithItsCheckedValue()
+		{
+			FormTag form = LoadForm(FormsPage, 0);
+			Assert.Equal("SELECT", form.getTagType("opt"));
+			Assert.True(form.isMultiSelect("opt"));
+			Assert.Equal(new ArrayList { "b" }, form.getTagSelections("opt"));
+		}
+
+		[Fact]
+		public void FormActionIsJoinedToTheSiteAndMethodDefaultsToPost()
+		{
+			string host = site.root.TrimEnd('/');
+			HTMLSet set = new HTMLSet();
+			set.getUrlData(site.Page("dir/page.html",
+				"<form action=\"a.cgi\"></form><form action=\"/b.cgi\" method=get></form><form action=\"http://other/c\"></form>"));
+			ArrayList forms = set.getFormList();
+			Assert.Equal(host + "/a.cgi", ((FormTag)forms[0]).getFormURL());
+			Assert.Equal("POST", ((FormTag)forms[0]).getFormMethod());
+			Assert.Equal(host + "/b.cgi", ((FormTag)forms[1]).getFormURL());
+			Assert.Equal("get", ((FormTag)forms[1]).getFormMethod());
+			Assert.Equal("http://other/c", ((FormTag)forms[2]).getFormURL());
+		}
+
+		[Fact]
+		public void SettingAnUnknownComponentThrows()
+		{
+			FormTag form = LoadForm(FormsPage, 1);
+			Assert.Equal("no such component exists", Assert.ThrowsAny<Exception>(() => form.SetValue("nope", "x")).Message);
+		}
+	}
+}
