@@ -39,7 +39,7 @@ namespace AxSHDocVw
 
 		public void Navigate(string url, ref object flags, ref object targetFrameName, ref object postData, ref object headers)
 		{
-			Text = "";
+			clear();
 		}
 
 		public void BeginInit()
