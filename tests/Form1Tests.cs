@@ -113,6 +113,16 @@ namespace WebExtractor.Tests
 		}
 
 		[Fact]
+		public void ASubmitThatCannotConnectEndsInAMessage()
+		{
+			GetUrl(site.Page("page.html", LibraryTests.FormsPage));
+			site.Dispose();
+			string[] message = AnswerMessage();
+			Click("submit");
+			Assert.StartsWith("Incorrect URL, Or Connection error", message[0]);
+		}
+
+		[Fact]
 		public void HelpAboutShowsAMessage()
 		{
 			string[] message = AnswerMessage();
@@ -141,6 +151,10 @@ namespace WebExtractor.Tests
 			Find<TextBox>("textBox2").Text = "green";
 			Click("addselection");
 			Assert.Equal(new ArrayList { "green" }, Items("selectedlist"));
+
+			tags.SelectedIndex = tags.Items.IndexOf("q");
+			Click("select");
+			Assert.Empty(Items("selectedlist"));
 		}
 
 		[Fact]
@@ -197,6 +211,17 @@ namespace WebExtractor.Tests
 			reply = form.Controls.OfType<AxWebBrowser>().Single().Text;
 			Assert.StartsWith("<table><tr><td>POST post.cgi  ", reply);
 			Assert.Contains("id=7", reply);
+		}
+
+		[Fact]
+		public void ButtonsDoNothingUntilAPageWithAFormIsLoaded()
+		{
+			Click("submit");
+			Click("addtag");
+			Click("select");
+			GetUrl(site.Page("none.html", "<html><body>no form</body></html>"));
+			Click("submit");
+			Assert.Equal("", form.Controls.OfType<AxWebBrowser>().Single().Text);
 		}
 
 		[Fact]

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Linq;
+using System.Net;
 using System.Threading.Tasks;
 using HtmlWebService;
 using Xunit;
@@ -52,13 +54,39 @@ namespace WebExtractor.Tests
 		}
 
 		[Fact]
+		public void FormsPostingSideBySideEachSendTheirOwnBody()
+		{
+			FormTag[] forms = { LoadForm(FormsPage, 1), LoadForm(FormsPage, 1) };
+			forms[0].SetValue("who", "ann");
+			forms[1].SetValue("who", "annabelle-longer");
+			Task[] posts = forms.Select(form => Task.Run(() =>
+			{
+				for (int i = 0; i < 10; i++)
+				{
+					Assert.Contains("who=" + form.getTagSelections("who")[0], form.postURL());
+				}
+			})).ToArray();
+			Assert.True(Task.WaitAll(posts, 30000), "a post hung");
+		}
+
+		[Fact]
+		public void APostToASiteThatIsGoneThrows()
+		{
+			FormTag form = LoadForm(FormsPage, 1);
+			site.Dispose();
+			Task post = Task.Run(() => form.postURL());
+			AggregateException e = Assert.Throws<AggregateException>(() => post.Wait(30000));
+			Assert.IsType<WebException>(e.InnerException);
+		}
+
+		[Fact]
 		public void ReplyTablesBecomeDataTablesAndAPageWithoutTableGivesNull()
 		{
 			FormTag form = LoadForm(FormsPage, 1);
-			form.SetValue("who", "ann");
+			form.SetValue("who", "ann & bo=1");
 			DataSet reply = form.postURLDataset(new TableDataSetFactory());
 			Assert.Equal(1, reply.Tables.Count);
-			Assert.Contains("who=ann", (string)reply.Tables[0].Rows[0][0]);
+			Assert.Contains("who=ann+%26+bo%3D1", (string)reply.Tables[0].Rows[0][0]);
 			Assert.Null(new TableDataSetFactory().makedata("<html><body>no table</body></html>"));
 		}
 
@@ -79,6 +107,20 @@ namespace WebExtractor.Tests
 			Assert.Equal("TEXTAREA", form.getTagType("notes"));
 			Assert.Equal("BUTTON", form.getTagType("go"));
 			Assert.Equal(new ArrayList { "find" }, form.getTagValues("go"));
+		}
+
+		[Fact]
+		public void QuotedValuesAreReadWholeAndACheckedRadioIsSelected()
+		{
+			FormTag form = LoadForm("<form>" +
+				"<input type=\"submit\" name=\"act\" value=\"Save changes+more\"><button name=\"b\" value=\"Go on\">Go</button>" +
+				"<select name=\"size\"><option value=\"x-l.1\">XL</option><option value=\"s m\">S</option></select>" +
+				"<input type=\"radio\" name=\"r\" value=\"one\"><input type=\"radio\" name=\"r\" value=\"two\" checked>" +
+				"</form>", 0);
+			Assert.Equal(new ArrayList { "Save changes+more" }, form.getTagValues("act"));
+			Assert.Equal(new ArrayList { "Go on" }, form.getTagValues("b"));
+			Assert.Equal(new[] { "s m", "x-l.1" }, form.getTagValues("size").Cast<string>().OrderBy(s => s));
+			Assert.Equal(new ArrayList { "two" }, form.getTagSelections("r"));
 		}
 
 		[Fact]
@@ -103,13 +145,14 @@ namespace WebExtractor.Tests
 			string host = site.root.TrimEnd('/');
 			HTMLSet set = new HTMLSet();
 			set.getUrlData(site.Page("dir/page.html",
-				"<form action=\"a.cgi\"></form><form action=\"/b.cgi\" method=get></form><form action=\"http://other/c\"></form>"));
+				"<form action=\"a.cgi\"></form><form action=\"/b.cgi\" method=get></form><form action=\"http://other/c\"></form><form></form>"));
 			ArrayList forms = set.getFormList();
-			Assert.Equal(host + "/a.cgi", ((FormTag)forms[0]).getFormURL());
+			Assert.Equal(host + "/dir/a.cgi", ((FormTag)forms[0]).getFormURL());
 			Assert.Equal("POST", ((FormTag)forms[0]).getFormMethod());
 			Assert.Equal(host + "/b.cgi", ((FormTag)forms[1]).getFormURL());
 			Assert.Equal("get", ((FormTag)forms[1]).getFormMethod());
 			Assert.Equal("http://other/c", ((FormTag)forms[2]).getFormURL());
+			Assert.Equal(host + "/dir/page.html", ((FormTag)forms[3]).getFormURL());
 		}
 
 		[Fact]

@@ -28,7 +28,7 @@ namespace HtmlWebService
 
 				string parseattrvalue = 	@"(value)\s*(=)\s*" +
 					"\""+
-					@"(?<1>\w+)"+
+					@"(?<1>[^""]+)"+
 					"\"";
 				string parseattrname = 	@"(name)\s*(=)\s*" +
 					"\""+
@@ -36,7 +36,7 @@ namespace HtmlWebService
 					"\"";
 				string parsevalue = 	@"(value)\s*(=)\s*" +
 					"\""+
-					@"(?<1>\w+)"+
+					@"(?<1>[^""]+)"+
 					"\"";
 				
 

@@ -35,11 +35,12 @@ namespace HtmlWebService
 		private Hashtable valuelist = new Hashtable();
 
 		/// <summary>
-		/// Static event and post buffer are shared by every FormTag, so two concurrent posts
-		/// overwrite each other's body.
+		/// Each FormTag has its own event and post buffer, so concurrent posts keep their own
+		/// body; a failure to send it is kept for postURL to throw.
 		/// </summary>
-		public static ManualResetEvent allDone = new ManualResetEvent(false);
-		private static byte[] postbytes;
+		public ManualResetEvent allDone = new ManualResetEvent(false);
+		private byte[] postbytes;
+		private Exception posterror;
 
 		public FormTag()
 		{			
@@ -81,14 +82,18 @@ namespace HtmlWebService
 				// Reset before starting, so WaitOne blocks until the callback has written the
 				// body.
 				allDone.Reset();
+				posterror = null;
 				req.BeginGetRequestStream(new AsyncCallback(ReadCallback),req);
 				allDone.WaitOne();
+				if (posterror != null)
+				{
+					throw posterror;
+				}
 			}
 			else
 			{
-				// GET appends the parameters straight to the action URL, which breaks if it
-				// already has a query.
-				req = (HttpWebRequest) HttpWebRequest.Create(formurl+"?"+parameters);
+				// GET appends the parameters to the action URL, after its own query if it has one.
+				req = (HttpWebRequest) HttpWebRequest.Create(formurl+(formurl.IndexOf('?')<0?"?":"&")+parameters);
 			}
 
 			HttpWebResponse resp = (HttpWebResponse) req.GetResponse();
@@ -108,16 +113,25 @@ namespace HtmlWebService
 			return fact.makedata(postURL());
 
 		}
-		private static void ReadCallback(IAsyncResult asynchronousResult)
+		private void ReadCallback(IAsyncResult asynchronousResult)
 		{
-		  HttpWebRequest request = (HttpWebRequest) asynchronousResult.AsyncState;
+			try
+			{
+				HttpWebRequest request = (HttpWebRequest) asynchronousResult.AsyncState;
 
-		  Stream poststr = request.EndGetRequestStream(asynchronousResult);
+				Stream poststr = request.EndGetRequestStream(asynchronousResult);
 
-		  poststr.Write(postbytes,0,postbytes.Length);
-		  poststr.Close();
-
-		  allDone.Set();
+				poststr.Write(postbytes,0,postbytes.Length);
+				poststr.Close();
+			}
+			catch (Exception e)
+			{
+				posterror = e;
+			}
+			finally
+			{
+				allDone.Set();
+			}
 		}
 
 		//select value for the select tags
@@ -296,8 +310,8 @@ namespace HtmlWebService
 					@"?";
 			
 				Match getaction =  Regex.Match(startform.Value.ToString(),parseform,RegexOptions.IgnoreCase);
-				// With no action attribute this is empty, and the empty URL resolves to the site
-				// root plus "/".
+				// With no action attribute this is empty, and the empty URL resolves to the page
+				// itself.
 				formurl = getaction.Groups[1].ToString();
 				
 				string parsemethod = @"method\s*=\s*" +
@@ -319,15 +333,15 @@ namespace HtmlWebService
 					formmethod="POST";
 				}
 
-				string prefix = @"(^http://[^/]*)/?.*"; 
+				string prefix = @"(^https?://[^/]*)/?.*"; 
 				if (!formurl.StartsWith("http"))
 				{
 					Match prefixmatch = Regex.Match(extracturl,prefix);
 					if (!formurl.StartsWith("/"))
 					{
-						// Relative paths are joined to the host root, not the page folder, so
-						// "a.cgi" on /dir/p.html becomes host/a.cgi.
-						formurl = prefixmatch.Groups[1].Value.ToString()+"/"+formurl;
+						// Relative paths are joined to the page folder, so "a.cgi" on /dir/p.html
+						// becomes host/dir/a.cgi.
+						formurl = new Uri(new Uri(extracturl),formurl).AbsoluteUri;
 					}
 					else
 					{

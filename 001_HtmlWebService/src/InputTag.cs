@@ -35,15 +35,17 @@ namespace HtmlWebService
 				
 				string matchstring = match.Value.ToString();
 
-				// The value may be quoted or bare and stops at whitespace, angle brackets, quote,
-				// caret or plus.
-				string parsevalue = @"value\s*=\s*" +
+				// A quoted value runs to the closing quote; a bare one stops at whitespace, angle
+				// brackets, quote, caret or plus.
+				string parsevalue = @"value\s*=\s*(?:" +
 					"\""+
-					@"?([^<^>^\s^+"+
+					@"(?<1>[^"+
 					"\""+
 					@"]*)"+
 					"\""+
-					@"?";
+					@"|(?<1>[^<^>^\s^+"+
+					"\""+
+					@"]*))";
 
 				string parsename  = @"name\s*=\s*" +
 					"\""+
@@ -87,6 +89,13 @@ namespace HtmlWebService
 						if (match_value.Success)
 						{
 							newvaluenametag.addValue(match_value.Groups[1].ToString());
+
+							// A checked attribute, outside the quoted texts, marks this value as
+							// preselected.
+							if (Regex.IsMatch(Regex.Replace(matchstring,"\"[^\"]*\"",""),"\\bchecked\\b",RegexOptions.IgnoreCase))
+							{
+								newvaluenametag.addSelect(match_value.Groups[1].ToString());
+							}
 						}
 						else
 						{
@@ -123,9 +132,9 @@ namespace HtmlWebService
 						{
 							newvaluenametag.addValue(match_value.Groups[1].ToString());
 
-							// Any "checked" anywhere in the tag text marks this value as
+							// A checked attribute, outside the quoted texts, marks this value as
 							// preselected.
-							if (Regex.IsMatch(matchstring,"checked",RegexOptions.IgnoreCase))
+							if (Regex.IsMatch(Regex.Replace(matchstring,"\"[^\"]*\"",""),"\\bchecked\\b",RegexOptions.IgnoreCase))
 							{
 								newvaluenametag.addSelect(match_value.Groups[1].ToString());
 							}

@@ -38,9 +38,8 @@ namespace HtmlWebService
 				if (match2.Success)
 				{
 					ValueNameTag newvaluenametag = new ValueNameTag(match2.Groups[1].ToString(),TagTypes.SELECT);
-					// Any "multiple" anywhere in the block, even inside an option text, makes it
-					// multi-select.
-					if (Regex.IsMatch(current,"multiple",RegexOptions.IgnoreCase))
+					// Only a "multiple" in the opening select tag makes it multi-select.
+					if (Regex.IsMatch(current,"^<[^>]*multiple",RegexOptions.IgnoreCase))
 					{
 						newvaluenametag.SetMultiple();
 					}
@@ -66,11 +65,15 @@ namespace HtmlWebService
 		private void ParseOptionTags(ValueNameTag tg,string current)
 		{
 			string parseoption =  @"<\s*option[^>]*>([^<>]*)";
-			string parsevalue = @"value\s*=\s*" +
+			string parsevalue = @"value\s*=\s*(?:" +
 				"\""+
-				@"?(\w+)"+
+				@"(?<1>[^"+
 				"\""+
-				@"?";
+				@"]+)"+
+				"\""+
+				@"|(?<1>[^\s>"+
+				"\""+
+				@"]+))";
 				
 			for (Match match1 = Regex.Match(current,parseoption,RegexOptions.IgnoreCase); match1.Success; match1 = match1.NextMatch())
 			{

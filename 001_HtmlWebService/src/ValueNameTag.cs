@@ -1,6 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 using System.Collections;
+using System.Net;
 
 
 namespace HtmlWebService
@@ -85,8 +86,7 @@ namespace HtmlWebService
 					//clear all previous selections
 					selected.Clear();
 				}
-				// This adds the description, not the key; for values added without one that is "".
-				selected.Add(values[sel]);
+				selected.Add(sel);
 				return true;
 			}
 			return false;
@@ -253,9 +253,8 @@ namespace HtmlWebService
 
 			if (selected.Count == 0)
 			{
-				// With nothing selected the field still goes out as "name= " with a trailing
-				// space.
-				store=store+name+"= ";
+				// With nothing selected the field still goes out, as "name=".
+				store=store+name+"=";
 				return;
 			}
 
@@ -269,15 +268,15 @@ namespace HtmlWebService
 					store=store+"&";
 				}
 				first = false;
-				// Values are not URL-encoded, so "&", "=" or spaces in a value change the query.
 				store=store+name+"="+val;
 			}
 		}
 
 		//can do many things sanity check or check for a valid string
+		//URL-encodes the value, so "&", "=" or spaces in it stay part of it
 		private string convert(string val)
 		{
-			string returnstring = val;
+			string returnstring = WebUtility.UrlEncode(val);
 			return returnstring;
 		}
 

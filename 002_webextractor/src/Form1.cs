@@ -33,7 +33,7 @@ namespace web_extractor
 		private System.Windows.Forms.Button addselection;
 		private System.Windows.Forms.Button select;
 		int currind;
-		int currformind;
+		int currformind=-1;
 		private System.Windows.Forms.Button addtag;
 		private System.Windows.Forms.TextBox gpurl;
 		private System.Windows.Forms.Label urllabel;
@@ -459,12 +459,23 @@ namespace web_extractor
 
 		private void submit_Click(object sender, System.EventArgs e)
 		{
+			if(currformind<0) return;
 			// Copies the text box values into the form first, so edits are sent without switching
 			// forms.
 			FormTag tempform=(FormTag)formlist[currformind];
             tempform.setFormMethod(submit_method.Text);
 			tempform.setFormURL(gpurl.Text);
-			string res=tempform.postURL();		
+			string res;
+			try
+			{
+				res=tempform.postURL();
+			}
+			catch(Exception e2)
+			{
+				// A refused connection or a wrong address ends in a message, as with get URL.
+				MessageBox.Show(this,"Incorrect URL, Or Connection error\n"+e2.Message);
+				return;
+			}
 			object o=(object)null;
 			// Loads a blank page so the browser has a document. It is then cleared and the
 			// response HTML is written into it.
@@ -494,16 +505,20 @@ namespace web_extractor
 
 		private void select_Click(object sender, System.EventArgs e)
 		{
+			if(currformind<0) return;
 			FormTag tempform=(FormTag)formlist[currformind];
 			string tname=(string)taglist[currind];
 			ArrayList val=tempform.getTagValues(tname);
-			// vallist is bound to this same list, so its SelectedIndex points into val.
+			// vallist is bound to this same list, so its SelectedIndex points into val; -1 is
+			// no value highlighted.
+			if(vallist.SelectedIndex<0) return;
 			tempform.SelectValue(tname,(string)val[vallist.SelectedIndex]);
 			selectedlist.DataSource=tempform.getTagSelections(tname);
 		}
 
 		private void clearselect_Click(object sender, System.EventArgs e)
 		{
+			if(currformind<0) return;
 			FormTag tempform=(FormTag)formlist[currformind];
 			string tname=(string)taglist[currind];
 			tempform.ClearSelections(tname);
@@ -512,6 +527,7 @@ namespace web_extractor
 
 		private void addselection_Click(object sender, System.EventArgs e)
 		{
+			if(currformind<0) return;
 			FormTag tempform=(FormTag)formlist[currformind];
 			string tname=(string)taglist[currind];
 			tempform.SelectValue(tname,textBox2.Text);
@@ -525,6 +541,7 @@ namespace web_extractor
 
 		private void addtag_Click(object sender, System.EventArgs e)
 		{
+			if(currformind<0) return;
 			FormTag tempform=(FormTag)formlist[currformind];
 			AddTagDialog atd=new AddTagDialog();
 			if(atd.ShowDialog()==DialogResult.OK)
