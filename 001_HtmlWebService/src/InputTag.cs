@@ -62,6 +62,9 @@ namespace HtmlWebService
 				Match match_value =   Regex.Match(matchstring,parsevalue,RegexOptions.IgnoreCase);
 				Match match_name =   Regex.Match(matchstring,parsename,RegexOptions.IgnoreCase);
 				Match match_type =   Regex.Match(matchstring,parsetype,RegexOptions.IgnoreCase);
+				// A checked attribute, outside the quoted texts, marks a radio or checkbox value as
+				// preselected.
+				bool ischecked = Regex.IsMatch(Regex.Replace(matchstring,"\"[^\"]*\"",""),"\\bchecked\\b",RegexOptions.IgnoreCase);
 
 				// Inputs without a name are skipped silently.
 				if (match_name.Success)
@@ -90,9 +93,7 @@ namespace HtmlWebService
 						{
 							newvaluenametag.addValue(match_value.Groups[1].ToString());
 
-							// A checked attribute, outside the quoted texts, marks this value as
-							// preselected.
-							if (Regex.IsMatch(Regex.Replace(matchstring,"\"[^\"]*\"",""),"\\bchecked\\b",RegexOptions.IgnoreCase))
+							if (ischecked)
 							{
 								newvaluenametag.addSelect(match_value.Groups[1].ToString());
 							}
@@ -132,9 +133,7 @@ namespace HtmlWebService
 						{
 							newvaluenametag.addValue(match_value.Groups[1].ToString());
 
-							// A checked attribute, outside the quoted texts, marks this value as
-							// preselected.
-							if (Regex.IsMatch(Regex.Replace(matchstring,"\"[^\"]*\"",""),"\\bchecked\\b",RegexOptions.IgnoreCase))
+							if (ischecked)
 							{
 								newvaluenametag.addSelect(match_value.Groups[1].ToString());
 							}
