@@ -24,7 +24,7 @@ namespace HtmlWebService
 			// aborts the whole parse with an exception.
 			for (Match match = Regex.Match(page,parsestring,RegexOptions.IgnoreCase); match.Success; match = match.NextMatch())
 			{
-				string matchstring = match.Value.ToString();
+				string matchstring = match.Value;
 
 				string parseattrvalue = 	@"(value)\s*(=)\s*" +
 					"\""+
@@ -46,7 +46,7 @@ namespace HtmlWebService
 				Match match_attrvalue =   Regex.Match(matchstring,parsevalue,RegexOptions.IgnoreCase);
 
 
-				if (match_attrname.Success && match_attrname.Success && match_attrvalue.Success)
+				if (match_value.Success && match_attrname.Success && match_attrvalue.Success)
 				{
 					ValueNameTag newvaluenametag = new ValueNameTag(match_attrname.Groups[1].ToString(),TagTypes.BUTTON);
 					newvaluenametag.addValue(match_value.Groups[1].ToString(),match_attrvalue.Groups[1].ToString());

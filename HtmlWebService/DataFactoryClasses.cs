@@ -36,7 +36,7 @@ namespace HtmlWebService{
 			}
 			for (;matchtable.Success;matchtable=matchtable.NextMatch())
 			{
-				extractTable(returndata,matchtable.Groups[1].Value.ToString());
+				extractTable(returndata,matchtable.Groups[1].Value);
 
 			}
 			return returndata;
@@ -54,9 +54,9 @@ namespace HtmlWebService{
 			while(matchrow.Success)
 			{
 				ArrayList row = new ArrayList();
-				for (Match matchcell = Regex.Match(matchrow.Groups[1].Value.ToString(),cellstring,RegexOptions.IgnoreCase);matchcell.Success;matchcell=matchcell.NextMatch())
+				for (Match matchcell = Regex.Match(matchrow.Groups[1].Value,cellstring,RegexOptions.IgnoreCase);matchcell.Success;matchcell=matchcell.NextMatch())
 				{
-					row.Add(matchcell.Groups[1].Value.ToString());
+					row.Add(matchcell.Groups[1].Value);
 				}
 
 				// Columns grow to the widest row so far; shorter rows leave the rest as null.

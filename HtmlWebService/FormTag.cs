@@ -309,7 +309,7 @@ namespace HtmlWebService
 					"\""+
 					@"?";
 			
-				Match getaction =  Regex.Match(startform.Value.ToString(),parseform,RegexOptions.IgnoreCase);
+				Match getaction =  Regex.Match(startform.Value,parseform,RegexOptions.IgnoreCase);
 				// With no action attribute this is empty, and the empty URL resolves to the page
 				// itself.
 				formurl = getaction.Groups[1].ToString();
@@ -323,10 +323,10 @@ namespace HtmlWebService
 					"\""+
 					@"?";
 
-				Match getmethod = Regex.Match(startform.Value.ToString(),parsemethod,RegexOptions.IgnoreCase);
+				Match getmethod = Regex.Match(startform.Value,parsemethod,RegexOptions.IgnoreCase);
 				if (getmethod.Success)
 				{
-					formmethod = getmethod.Groups[1].Value.ToString();
+					formmethod = getmethod.Groups[1].Value;
 				}
 				else
 				{
@@ -345,7 +345,7 @@ namespace HtmlWebService
 					}
 					else
 					{
-						formurl = prefixmatch.Groups[1].Value.ToString()+formurl;
+						formurl = prefixmatch.Groups[1].Value+formurl;
 					}
 				}
 			}

@@ -85,7 +85,7 @@ namespace HtmlWebService
 			{
 				FormTag f = new FormTag();
 				// Every form parses with the same tag parser list built in the constructor.
-				f.ParseBlock(match.Groups[1].Value.ToString(),url,taglist);
+				f.ParseBlock(match.Groups[1].Value,url,taglist);
 				
 				formlist.Add(f);
 			}
@@ -98,7 +98,7 @@ namespace HtmlWebService
 				ArrayList extracttaglist = new ArrayList();
 				while (match.Success)
 				{
-					extracttaglist.Add(match.Groups[1].Value.ToString());
+					extracttaglist.Add(match.Groups[1].Value);
 					match = match.NextMatch();
 				}
 				// Replaces the regex with the list of matches, so a second call would treat a list

@@ -33,7 +33,7 @@ namespace HtmlWebService
 			{
 				ValueNameTag newvaluenametag;
 				
-				string matchstring = match.Value.ToString();
+				string matchstring = match.Value;
 
 				// A quoted value runs to the closing quote; a bare one stops at whitespace, angle
 				// brackets, quote, caret or plus.

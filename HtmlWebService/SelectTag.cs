@@ -25,7 +25,7 @@ namespace HtmlWebService
 			for (Match match = Regex.Match(page,parsestring,RegexOptions.IgnoreCase); match.Success; match = match.NextMatch())
 			{
 
-				string current = match.Value.ToString();
+				string current = match.Value;
 				
 				string parsename  = @"name\s*=\s*" +
 					"\""+

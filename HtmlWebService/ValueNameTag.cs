@@ -214,8 +214,7 @@ namespace HtmlWebService
 
 		public ArrayList getSelectedValueList()
 		{
-			ArrayList returnlist = new ArrayList(selected);
-			return returnlist;
+			return new ArrayList(selected);
 		}
 
 		public string getValues()
@@ -227,7 +226,7 @@ namespace HtmlWebService
 			while (objenum.MoveNext())
 			{
 				currstr = (string)objenum.Current;
-				returnstr=returnstr + " " + currstr.ToString(); 
+				returnstr=returnstr + " " + currstr; 
 			}
 
 			return returnstr;
@@ -236,9 +235,7 @@ namespace HtmlWebService
 
 		public ArrayList getValuesList()
 		{
-			ArrayList returnlist = new ArrayList(values.Keys);
-
-			return returnlist;
+			return new ArrayList(values.Keys);
 		}
 
 		//this used to set up the postvalues
@@ -276,8 +273,7 @@ namespace HtmlWebService
 		//URL-encodes the value, so "&", "=" or spaces in it stay part of it
 		private string convert(string val)
 		{
-			string returnstring = WebUtility.UrlEncode(val);
-			return returnstring;
+			return WebUtility.UrlEncode(val);
 		}
 
 		public bool isMultiSelect()

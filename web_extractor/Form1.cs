@@ -476,7 +476,7 @@ namespace web_extractor
 				MessageBox.Show(this,"Incorrect URL, Or Connection error\n"+e2.Message);
 				return;
 			}
-			object o=(object)null;
+			object o=null;
 			// Loads a blank page so the browser has a document. It is then cleared and the
 			// response HTML is written into it.
 			WebBrowser.Navigate("about:blank", ref o, ref o, ref o, ref o );
