@@ -33,11 +33,11 @@ namespace HtmlWebService
 					"\""+
 					@"?";
 
-				Match match2 =   Regex.Match(current,parsename,RegexOptions.IgnoreCase);
+				Match match_name =   Regex.Match(current,parsename,RegexOptions.IgnoreCase);
 
-				if (match2.Success)
+				if (match_name.Success)
 				{
-					ValueNameTag newvaluenametag = new ValueNameTag(match2.Groups[1].ToString(),TagTypes.SELECT);
+					ValueNameTag newvaluenametag = new ValueNameTag(match_name.Groups[1].ToString(),TagTypes.SELECT);
 					// Only a "multiple" in the opening select tag makes it multi-select.
 					if (Regex.IsMatch(current,"^<[^>]*multiple",RegexOptions.IgnoreCase))
 					{
@@ -75,19 +75,19 @@ namespace HtmlWebService
 				"\""+
 				@"]+))";
 				
-			for (Match match1 = Regex.Match(current,parseoption,RegexOptions.IgnoreCase); match1.Success; match1 = match1.NextMatch())
+			for (Match match_option = Regex.Match(current,parseoption,RegexOptions.IgnoreCase); match_option.Success; match_option = match_option.NextMatch())
 			{
-				Match match2 =   Regex.Match(match1.ToString(),parsevalue,RegexOptions.IgnoreCase);
+				Match match_value =   Regex.Match(match_option.ToString(),parsevalue,RegexOptions.IgnoreCase);
 
-				if (match2.Success)
+				if (match_value.Success)
 				{
 					// The option value becomes the key and its display text the description; with
 					// no value the text itself is the key.
-					tg.addValue(match2.Groups[1].ToString(),match1.Groups[1].ToString());
+					tg.addValue(match_value.Groups[1].ToString(),match_option.Groups[1].ToString());
 				}
 				else
 				{
-					tg.addValue(match1.Groups[1].ToString());
+					tg.addValue(match_option.Groups[1].ToString());
 				}
 			}
 		}
