@@ -505,13 +505,12 @@ namespace web_extractor
 
 		private void select_Click(object sender, System.EventArgs e)
 		{
-			if(currformind<0) return;
+			// -1 is no form loaded, or no value highlighted.
+			if(currformind<0 || vallist.SelectedIndex<0) return;
 			FormTag tempform=(FormTag)formlist[currformind];
 			string tname=(string)taglist[currind];
 			ArrayList val=tempform.getTagValues(tname);
-			// vallist is bound to this same list, so its SelectedIndex points into val; -1 is
-			// no value highlighted.
-			if(vallist.SelectedIndex<0) return;
+			// vallist is bound to this same list, so its SelectedIndex points into val.
 			tempform.SelectValue(tname,(string)val[vallist.SelectedIndex]);
 			selectedlist.DataSource=tempform.getTagSelections(tname);
 		}
